@@ -1,0 +1,7 @@
+/// <summary>
+/// Things an animal can do.
+/// </summary>
+public enum AnimalAction
+{
+    Move, Attack, Eat, Exit
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised when a crop leaves play.
+/// </summary>
+public delegate void CropRemovedHandler(Crop crop);

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kinds of crop that can be planted.
+/// </summary>
+public enum CropType
+{
+    Melon, Pumpkin, Tomato, Carrot, Cabbage
+}

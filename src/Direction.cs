@@ -1,0 +1,7 @@
+/// <summary>
+/// None stands for no direction input.
+/// </summary>
+public enum Direction
+{
+    Up, Down, Left, Right, None
+}

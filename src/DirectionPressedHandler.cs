@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised with the direction that was pressed.
+/// </summary>
+public delegate void DirectionPressedHandler(Direction direction);

@@ -1,0 +1,7 @@
+/// <summary>
+/// Match state; Over follows the end of play.
+/// </summary>
+public enum GameplayState
+{
+    Active, Paused, Over
+}
