@@ -1,15 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 
-public enum CropPhase {
-    Sprouting,
-    Budding,
-    Ripening,
-    Wilting,
-    Collecting,
-    Eating
-}
-
 /// <summary>
 /// A plant that grows by elapsed time plus watering and fertilizing, passing Sprouting, Budding,
 /// Ripening and Wilting at fixed growth thresholds.

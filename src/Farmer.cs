@@ -1,30 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum Direction {
-    Up,
-    Down,
-    Left,
-    Right,
-    Action
-}
-
-public enum FarmerAction {
-    Idle,
-    Action,
-    Search,
-    Water,
-    Fertilize,
-    Harvest,
-    Remove,
-    Attack,
-    Special,
-    Super,
-    Hurt,
-    Fall,
-    Collect
-}
-
 /// <summary>
 /// One player's character: reads its own input, charges energy over time, fires action events that
 /// the scene director resolves, and holds money, health and found items.

@@ -4,11 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public enum GameplayState {
-    Active,
-    Over
-}
-
 /// <summary>
 /// Runs one round: spawns crops, routes each farmer's direction and action events to the field, and
 /// ends the round on the timer or when a farmer's money reaches the goal.

@@ -1,0 +1,7 @@
+using UnityEngine.SceneManagement;
+
+public static class SceneHelper {
+    public static void OpenScene(string sceneName) {
+        SceneManager.LoadScene(sceneName);
+    }
+}
