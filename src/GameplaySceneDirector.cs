@@ -312,7 +312,7 @@ public class GameplaySceneDirector : SceneDirector {
         _state = GameplayState.Over;
         // Positive means player 0 is ahead, negative means player 1.
         _hud.ShowVictoryPopup(Farmers[0].Money - Farmers[1].Money);
-        GameManagers.Instance.SoundManager.StopSound("Music/bgm_menu");
+        GameManagers.Instance.SoundManager.StopSound("Music/bgm_game");
         GameManagers.Instance.SoundManager.PlaySound("Music/fanfare_victory");
     }
     /// <summary>
