@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// One cell of the field: its place and type, the occupants standing on it, its crop and the item

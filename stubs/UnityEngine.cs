@@ -237,7 +237,6 @@ namespace UnityEngine {
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
-        public override string ToString() { return $"({x:0.00}, {y:0.00}, {z:0.00})"; }
     }
 
     public struct Color {
@@ -361,8 +360,6 @@ namespace UnityEngine {
         private AnimationClip _clip;
         private float _time;
         private int _plays;
-
-        public string currentState { get { return _clip == null ? null : _clip.name; } }
 
         public void Play(string stateName) {
             _clip = clips.Find(clip => clip.name == stateName);

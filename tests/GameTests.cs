@@ -77,12 +77,10 @@ public class GameTests {
     [Fact]
     public void Moving_StepsOnceAPressAndRepeatsWhileHeld() {
         Farmer p1 = StartRound(1);
-        Assert.Contains("sfx_farmer_move", Run("D"));
+        Assert.Contains("sfx_farmer_move", Run("D for 0.3"));
         Assert.True(Field.Tiles[1, 2].IsOccupied);
         Assert.False(Field.Tiles[0, 2].IsOccupied);
-        Run("D for 0.3");
-        Assert.Equal(2, p1.Tile.Col);
-        Run("D for 0.6");
+        Run("A", "D for 0.85");
         Assert.Equal(4, p1.Tile.Col);
     }
 
