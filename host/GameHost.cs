@@ -93,10 +93,11 @@ public static class GameHost {
             }
         }
         GameObject fieldObject = GameObject.Find("Field");
-        if (fieldObject != null && fieldObject.GetComponent<Field>().Tiles != null) {
+        FieldTile[,] tiles = fieldObject == null ? null : fieldObject.GetComponent<Field>().Tiles;
+        if (tiles != null) {
             for (int row = Field.NUM_ROWS - 1; row >= 0; row--) {
                 for (int col = 0; col < Field.NUM_COLS; col++) {
-                    text.Append(Cell(fieldObject.GetComponent<Field>().Tiles[col, row]));
+                    text.Append(Cell(tiles[col, row]));
                 }
                 text.AppendLine();
             }
