@@ -29,6 +29,7 @@ public class TitleSceneDirector : SceneDirector {
         _startTimer -= Time.deltaTime;
         if (_startTimer < 0f && CheckStartPressed()) {
             GameManagers.Instance.SoundManager.PlaySound("SFX/sfx_ui_confirm");
+            _startTimer = TIME_BETWEEN_PAGES;
             // Each press shows the next sprite; one more press after the last moves on.
             if (_currPage < _sourceImages.Count) {
                 _image.sprite = _sourceImages[_currPage];

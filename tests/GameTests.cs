@@ -59,8 +59,10 @@ public class GameTests {
         Assert.Contains("sounds: Music/bgm_menu", GameHost.Describe());
         Assert.Contains("page: -", Run("Return"));
         Assert.Contains("page: Page1", Run("wait 1", "Return"));
-        Assert.Contains("page: Page3", Run("Return", "Return"));
-        Assert.Contains("[CharacterSelectScene]", Run("Return"));
+        // A second press within a second of the last page is ignored, as a held gamepad Start is.
+        Assert.Contains("page: Page2", Run("wait 1", "Return", "Return"));
+        Assert.Contains("page: Page3", Run("wait 1", "Return"));
+        Assert.Contains("[CharacterSelectScene]", Run("wait 1", "Return"));
     }
 
     [Fact]
