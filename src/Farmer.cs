@@ -18,7 +18,7 @@ public class Farmer : MonoBehaviour, IOccupant {
     /// Three stocks across 40 energy, about 13.3 each; a special costs one stock and a super the
     /// full bar.
     /// </summary>
-    private const float ENERGY_PER_STOCK = MAX_ENERGY / (float)MAX_NUM_STOCKS;
+    private const float ENERGY_PER_STOCK = MAX_ENERGY / MAX_NUM_STOCKS;
 
     public const float MAX_MONEY = 100f;
 

@@ -22,14 +22,14 @@ public class Field : MonoBehaviour {
         SoilTiles = new List<FieldTile>();
         // With 7 columns: grassWidth is 2, rightStart is 4, so columns 0–1 are left grass, 2–4
         // soil and 5–6 right grass.
-        int grassWidth = Mathf.FloorToInt((float)NUM_COLS * 0.3f);
-        int rightStart = Mathf.FloorToInt(((float)NUM_COLS / 3f) * 2f - 0.1f);
+        int grassWidth = Mathf.FloorToInt(NUM_COLS * 0.3f);
+        int rightStart = Mathf.FloorToInt((NUM_COLS / 3f) * 2f - 0.1f);
         for (int x = 0; x < NUM_COLS; x++) {
             for (int y = 0; y < NUM_ROWS; y++) {
                 FieldTileType type = FieldTileType.None;
                 // Row 0 holds only the lost-and-found tile at column 3 and None everywhere else,
                 // which no farmer can enter.
-                if (x == Mathf.FloorToInt((float)NUM_COLS / 2f) && y == 0) {
+                if (x == Mathf.FloorToInt(NUM_COLS / 2f) && y == 0) {
                     type = FieldTileType.LostAndFound;
                 } else if (y > 0) {
                     if (x < grassWidth) {
