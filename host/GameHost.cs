@@ -84,7 +84,7 @@ public static class GameHost {
             for (int p = 1; p <= 2; p++) {
                 GameObject panel = GameObject.Find("PlayerHud" + p);
                 Slider energy = ObjectUtils.GetChildByName(panel.transform, "Energy").GetComponent<Slider>();
-                text.Append($" | P{p} {Text(panel, "MoneyText")} hearts {Enumerable.Range(1, 3).Count(i => Child(panel, "Heart" + i).activeSelf)}"
+                text.Append($" | P{p} {Text(panel, "MoneyText")} hearts {Enumerable.Range(1, Farmer.MAX_HEALTH).Count(i => Child(panel, "Heart" + i).activeSelf)}"
                     + $" energy {energy.value:0.00} {Child(panel, "Fill").GetComponent<Image>().color} icon {Child(panel, "Icon").GetComponent<Image>().sprite?.name}");
             }
             text.AppendLine();
@@ -156,7 +156,7 @@ public static class GameHost {
         for (int p = 1; p <= 2; p++) {
             GameObject panel = NewChild(hud, "PlayerHud" + p);
             PlayerHud playerHud = panel.AddComponent<PlayerHud>();
-            Set(playerHud, "_hearts", Enumerable.Range(1, 3).Select(i => NewChild(panel, "Heart" + i)).ToArray());
+            Set(playerHud, "_hearts", Enumerable.Range(1, Farmer.MAX_HEALTH).Select(i => NewChild(panel, "Heart" + i)).ToArray());
             Set(playerHud, "_animalSprites", GameProperties.CHARACTER_CLASS_NAMES.Select(c => Blank(c + "Icon")).ToArray());
             Set(playerHud, "_animalIcon", NewChild(panel, "Icon").AddComponent<Image>());
             GameObject energy = NewChild(panel, "Energy");

@@ -235,18 +235,15 @@ public class GameplaySceneDirector : SceneDirector {
             case FarmerAction.Water:
                 if (targetTile.HasCrop) {
                     Crop crop = targetTile.Crop;
-                    // These amounts match Crop.GROWTH_GAIN_FROM_WATERING and
-                    // Farmer.ENERGY_GAIN_FROM_WATERING; the next case likewise matches the
-                    // fertilizing constants.
-                    crop.Grow(3f);
-                    farmer.GainEnergy(6f);
+                    crop.Grow(Crop.GROWTH_GAIN_FROM_WATERING);
+                    farmer.GainEnergy(Farmer.ENERGY_GAIN_FROM_WATERING);
                 }
                 break;
             case FarmerAction.Fertilize:
                 if (targetTile.HasCrop) {
                     Crop crop = targetTile.Crop;
-                    crop.Grow(2f);
-                    farmer.GainEnergy(3f);
+                    crop.Grow(Crop.GROWTH_GAIN_FROM_FERTILIZING);
+                    farmer.GainEnergy(Farmer.ENERGY_GAIN_FROM_FERTILIZING);
                 }
                 break;
             case FarmerAction.Harvest:

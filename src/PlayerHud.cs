@@ -9,7 +9,7 @@ using TMPro;
 public class PlayerHud : MonoBehaviour
 {
     Farmer _farmer;
-    [SerializeField] GameObject[] _hearts = new GameObject[3];
+    [SerializeField] GameObject[] _hearts = new GameObject[Farmer.MAX_HEALTH];
     [SerializeField] Sprite[] _animalSprites = new Sprite[6];
     [SerializeField] Image _animalIcon;
     [SerializeField] Slider _energySlider;
@@ -67,8 +67,8 @@ public class PlayerHud : MonoBehaviour
 
     void Update()
     {
-        // Energy is divided by 40, so an energy of 20 fills half the bar.
-        _energySlider.value = _farmer.Energy / 40f;
+        // Energy is divided by its maximum, so an energy of 20 fills half the bar.
+        _energySlider.value = _farmer.Energy / Farmer.MAX_ENERGY;
         _energyFill.color = _energyGradient.Evaluate(_energySlider.normalizedValue);
 
         // Eases about 3x the remaining gap per second toward the latest money, so the bar trails
