@@ -26,7 +26,7 @@ public class GameHud : MonoBehaviour
         _timerText = ObjectUtils.GetChildByName(transform, "Timer").GetComponent<TextMeshProUGUI>();
         _victoryPopup = ObjectUtils.GetChildByName(transform, "Victory");
 
-        Transform victoryTextTransform = ObjectUtils.GetChildByName(_victoryPopup.transform, "WinnerText");
+        Transform victoryTextTransform = ObjectUtils.GetChildByName(_victoryPopup, "WinnerText");
         _victoryText = victoryTextTransform.GetComponentInChildren<TextMeshProUGUI>();
 
         _victoryPopup.localScale = Vector3.zero; //set to 0 and hide pop up at the beginning

@@ -195,9 +195,7 @@ public class GameplaySceneDirector : SceneDirector {
             case FarmerAction.Action:
                 bool isOccupantFarmer = targetTile.IsOccupied && targetTile.GetOccupantByType(EntityType.Farmer) != null;
                 bool isOccupantCrop = targetTile.HasCrop;
-                // Despite its name this is true when the target is a soil tile, which triggers a
-                // search.
-                bool isFarmer = targetTile.Type == FieldTileType.Soil;
+                bool isSoil = targetTile.Type == FieldTileType.Soil;
                 if (isOccupantFarmer) {
                     farmer.PlayAnimationFromContextualAction(FarmerAction.Attack);
                 } else if(isOccupantCrop) {
@@ -218,7 +216,7 @@ public class GameplaySceneDirector : SceneDirector {
                         default:
                             break;
                     }
-                } else if (isFarmer) { // Searching for items
+                } else if (isSoil) { // Searching for items
                     farmer.PlayAnimationFromContextualAction(FarmerAction.Search);
                 } else {
                     // Swinging at grass or an empty non-soil tile still plays the attack
@@ -269,7 +267,6 @@ public class GameplaySceneDirector : SceneDirector {
             case FarmerAction.Search:
                 if(targetTile.Type == FieldTileType.Soil) { // Searching for items
                     float DIFF_CONSTANT = 80f;
-                    FieldTile tileRef = targetTile;
                     // The difference is the rival's money minus this farmer's, so a trailing
                     // farmer finds items more often.
                     float difference = (farmer.PlayerIndex == 0 ? Farmers[1] : Farmers[0]).Money - farmer.Money;
@@ -281,7 +278,7 @@ public class GameplaySceneDirector : SceneDirector {
                         GameObject itemObj = Instantiate(DataUtils.GetRandomElement(_itemPrefabs));
                         // The item appears halfway between the soil tile and the farmer before
                         // flying to them.
-                        itemObj.transform.position = new Vector3(MathUtils.Midpoint(tileRef.XPos, farmer.Position.x), 0f, tileRef.ZPos);
+                        itemObj.transform.position = new Vector3(MathUtils.Midpoint(targetTile.XPos, farmer.Position.x), 0f, targetTile.ZPos);
                         Item item = itemObj.GetComponent<Item>();
                         item.Collect(farmer);
                         farmer.FindLostAndFoundItem(item);
