@@ -4,7 +4,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job is played through the host's scenes and frame loop, as the program runs it.
+// Each part of the game is played through the host's scenes and frame loop, as the program runs it.
 public class GameTests {
     private static Field Field { get { return GameObject.Find("Field").GetComponent<Field>(); } }
 
